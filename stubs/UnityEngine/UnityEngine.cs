@@ -16,7 +16,7 @@ public static class Engine
 	static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 	static HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
 	internal static HashSet<KeyCode> pressed = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
-	static int frame;
+	internal static int frame;
 	/// <summary>The level that Application.LoadLevel asked for; the host clears it when it loads it.</summary>
 	public static string requestedLevel;
 
@@ -24,7 +24,7 @@ public static class Engine
 	public static void Clear()
 	{
 		objects.Clear(); routines.Clear(); touching.Clear(); started.Clear(); pressed.Clear(); down.Clear();
-		frame = 0; Time.time = 0; requestedLevel = null;
+		frame = 0; requestedLevel = null;
 	}
 
 	/// <summary>Space or another key is down in the next frame.</summary>
@@ -37,7 +37,7 @@ public static class Engine
 		down = pressed; pressed = new HashSet<KeyCode>();
 		foreach (var b in Live().Where(b => started.Add(b))) Send(b, "Start");
 		foreach (var b in Live()) Send(b, "FixedUpdate");
-		var colliders = objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<Collider>().Where(c => c.enabled).ToList();
+		var colliders = Colliders().ToList();
 		for (int i = 0; i < colliders.Count; i++)
 			for (int j = i + 1; j < colliders.Count; j++)
 			{
@@ -61,7 +61,7 @@ public static class Engine
 		foreach (var b in Live()) Send(b, "LateUpdate");
 		down.Clear();
 		if (requestedLevel != null) { string level = requestedLevel; Clear(); requestedLevel = level; }
-		else Time.time = ++frame * Time.deltaTime;
+		else frame++;
 	}
 
 	internal static void Schedule(MonoBehaviour owner, IEnumerator routine)
@@ -70,11 +70,13 @@ public static class Engine
 			routines.Add((owner, routine, Time.time + (routine.Current is WaitForSeconds w ? w.seconds : Time.deltaTime)));
 	}
 
-	static List<MonoBehaviour> Live(GameObject only = null)
-	{
-		return (only == null ? objects.ToList() : new List<GameObject> { only }).Where(o => o.activeInHierarchy)
-			.SelectMany(o => o.components).OfType<MonoBehaviour>().Where(b => b.enabled).ToList();
-	}
+	// The components of a kind on the given objects (all when none is given) that are active in the hierarchy.
+	static IEnumerable<T> Active<T>(params GameObject[] only) =>
+		(only.Length == 0 ? objects.ToList() : only.ToList()).Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<T>();
+
+	internal static IEnumerable<Collider> Colliders() => Active<Collider>().Where(c => c.enabled);
+
+	static List<MonoBehaviour> Live(params GameObject[] only) => Active<MonoBehaviour>(only).Where(b => b.enabled).ToList();
 
 	// Messages are called by name, public or not, like the engine does.
 	static void Send(MonoBehaviour b, string message, params object[] args)
@@ -184,7 +186,7 @@ public static class Mathf
 public static class Time
 {
 	public static float deltaTime => 1 / 60f;
-	public static float time { get; internal set; }
+	public static float time => Engine.frame * deltaTime;
 }
 
 public static class Random
@@ -368,7 +370,7 @@ public static class Physics
 	{
 		hit = default;
 		float length = direction.magnitude;
-		foreach (var c in Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<Collider>().Where(c => c.enabled))
+		foreach (var c in Engine.Colliders())
 		{
 			float t = c.Entry(origin, direction * (1 / length));
 			if (t >= 0 && t <= maxDistance && (hit.collider == null || t < hit.distance)) hit = new RaycastHit { collider = c, distance = t };
