@@ -13,8 +13,7 @@ public class AnimationController : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		// -1 keeps the device screen from sleeping during the ride.
-		Screen.sleepTimeout = -1;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		cartSound.volume = 0;
 	}
 	
