@@ -22,9 +22,9 @@ public class Roomswitch : MonoBehaviour {
         ToggleOff("keuken");
     }
     
-    public void ToggleOn(string tag) {
+    public void ToggleOn(string roomName) {
         foreach(Room room in rooms) {
-            if(room.name == tag) {
+            if(room.name == roomName) {
                 foreach(GameObject arrayObject in room.objects) {
                     arrayObject.SetActive(true);
                 }
@@ -32,9 +32,9 @@ public class Roomswitch : MonoBehaviour {
         }
     }
 
-    public void ToggleOff(string tag) {
+    public void ToggleOff(string roomName) {
         foreach(Room room in rooms) {
-            if(room.name == tag) {
+            if(room.name == roomName) {
                 foreach(GameObject arrayObject in room.objects) {
                     arrayObject.SetActive(false);
                 }
